@@ -1,0 +1,7 @@
+using UnityEngine;
+
+public class DecalsController : MonoBehaviour
+{
+    public GameObject Decals;
+
+}

@@ -1,0 +1,4 @@
+public class WeaponItem : ShopItem
+{
+    public WeaponType Type;
+}

@@ -1,0 +1,5 @@
+using UnityEngine;
+
+public class SkinBase : MonoBehaviour {
+	public virtual void Apply(){}
+}
