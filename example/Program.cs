@@ -103,7 +103,6 @@ public static class Game
         weapons.PeakAnim = Make("SpearThrust", weapons.PeakRoot.transform).AddComponent<Animation>();
         weapons.ShootRoot = Make("ShootRoot", null, 0, -2, -3);
         weapons.BloodEffect = Make("Blood", prefabs);
-        weapons.BloodFountainEffect = Make("BloodFountain", prefabs);
         weapons.ShootEffect = Make("ShotFx", prefabs);
         weapons.ExplosiveEffect = Make("Explosion", prefabs);
         (weapons.WallDecals = Make("WallDecals", null).AddComponent<BulletDecal>()).Decal = Make("BulletHole", prefabs);
