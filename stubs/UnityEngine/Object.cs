@@ -201,7 +201,6 @@ namespace UnityEngine
         public override string name
         {
             get { return gameObject.name; }
-            set { gameObject.name = value; }
         }
 
         public Transform transform
