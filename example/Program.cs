@@ -105,8 +105,9 @@ public static class Game
         weapons.BloodEffect = Make("Blood", prefabs);
         weapons.ShootEffect = Make("ShotFx", prefabs);
         weapons.ExplosiveEffect = Make("Explosion", prefabs);
-        (weapons.WallDecals = Make("WallDecals", null).AddComponent<BulletDecal>()).Decal = Make("BulletHole", prefabs);
-        (weapons.CharacterDecals = Make("BodyDecals", null).AddComponent<BulletDecal>()).Decal = Make("BulletHole", prefabs);
+        var hole = Make("BulletHole", prefabs);
+        (weapons.WallDecals = Make("WallDecals", null).AddComponent<BulletDecal>()).Decal = hole;
+        (weapons.CharacterDecals = Make("BodyDecals", null).AddComponent<BulletDecal>()).Decal = hole;
         weapons.ThrowPrefab = (GameObject)Resources.Load("Weapons/Shuriken1");
 
         var ragdoll = Make("Ragdoll", null).AddComponent<RagdollController>();

@@ -38,14 +38,14 @@ public class UICenterOnChild : MonoBehaviour
 
 public class UICheckbox : MonoBehaviour
 {
-    public bool isChecked;
+    private bool _isChecked;
     public Action<bool> onStateChange;
 
     public void OnClick()
     {
-        isChecked = !isChecked;
+        _isChecked = !_isChecked;
         if (onStateChange != null)
-            onStateChange(isChecked);
+            onStateChange(_isChecked);
     }
 }
 

@@ -228,10 +228,6 @@ namespace UnityEngine
             return gameObject.GetComponent<T>();
         }
 
-        public T[] GetComponents<T>() where T : Component
-        {
-            return gameObject.GetComponents<T>();
-        }
     }
 
     public class MonoBehaviour : Component

@@ -7,7 +7,7 @@ namespace UnityEngine
 {
     public static class Physics
     {
-        public static Vector3 gravity = new Vector3(0, -9.81f, 0);
+        private static readonly Vector3 Gravity = new Vector3(0, -9.81f, 0);
         private static HashSet<Tuple<Collider, Collider>> _touching = new HashSet<Tuple<Collider, Collider>>();
 
         // The nearest enabled collider on the mask that the ray meets within the distance.
@@ -36,7 +36,7 @@ namespace UnityEngine
             {
                 if (!body.isKinematic)
                 {
-                    body.velocity += gravity * deltaTime;
+                    body.velocity += Gravity * deltaTime;
                     body.transform.position += body.velocity * deltaTime;
                     body.transform.eulerAngles += body.angularVelocity * (deltaTime * 57.29578f);
                 }
