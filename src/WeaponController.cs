@@ -47,6 +47,10 @@ public class WeaponController : MonoBehaviour {
 		InputController.OnMouseUp += OnUp;
 	}
 
+	public void OnDestroy () {
+		InputController.OnMouseUp -= OnUp;
+	}
+
 	// Update is called once per frame
 	public void Update () {
 		if (IsDisable) {

@@ -23,7 +23,6 @@ public class JobTests : IDisposable
 
     private static void Start()
     {
-        InputController.OnMouseUp = null;
         PlayerParams.Items.Clear();
         PlayerParams.Avatars.Clear();
         Game.Build();
@@ -84,6 +83,8 @@ public class JobTests : IDisposable
         Assert.Equal(new object[] { "Shuriken2" }, PlayerParams.Items.ToArray());
         Assert.Equal(new object[] { "Zombie" }, PlayerParams.Avatars.ToArray());
         Assert.Equal(0, Game.Named["Shop"].GetComponent<ShopController>().Weapons.Pages[0].Items[1].Price);
+        Do("press Shop OnClose", "tap 400 280", "wait 1");
+        Assert.Equal(new[] { "Shuriken1 in Body" }, Stuck);
     }
 
     [Fact]
@@ -211,6 +212,8 @@ public class JobTests : IDisposable
         Do("tap 520 400");
         Assert.Equal(0.1f, chains.RightChains[1].rigidbody.mass);
         Assert.False(RagdollController.Instance.IsChain);
+        Do("press Game RecoverLinks", "tap 550 440");
+        Assert.True(RagdollController.Instance.IsChain);
     }
 
     [Fact]

@@ -38,6 +38,11 @@ public class ChainController : MonoBehaviour
         InputController.OnMouseUp += OnUp;
     }
 
+    public void OnDestroy()
+    {
+        InputController.OnMouseUp -= OnUp;
+    }
+
     public void OnUp(Ray ray, RaycastHit hit)
     {
         if (hit.collider.tag == "chain")
