@@ -255,7 +255,11 @@ public class JobTests : IDisposable
     public void J11_AvatarShopAppliesTheSkin()
     {
         var details = GameController.Character.DetalsGroup;
-        Do("press AvatarsButton");
+        var avatars = Game.Named["Shop"].GetComponent<ShopController>().Avatars;
+        avatars.MaxPageItems = 5;
+        Do("press AvatarsButton", "press Shop OnRight");
+        Assert.Single(avatars.Pages);
+        Assert.DoesNotContain("Exception", _log.ToString());
         Assert.Equal("Dummy", Game.DummyMaterial.mainTexture.name);
         Assert.True(details[0].activeSelf);
         Do("press Shop AddMoney", "press OBAMA");

@@ -38,7 +38,8 @@ public class PageContaner : UIGrid
     {
         if (CenterController.centeredObject == null)
         {
-            Set(Pages[1]);
+            if (Pages.Count > 1)
+                Set(Pages[1]);
             return;
         }
         
