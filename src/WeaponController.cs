@@ -79,18 +79,18 @@ public class WeaponController : MonoBehaviour {
 			Zombie = true;
 		}
 		if(hit.collider.gameObject.layer == 12 || hit.collider.gameObject.layer == 9){
-			Vector3 intergerPos = InputController.MouseUpPosition;
+			Vector3 upPos = InputController.MouseUpPosition;
 			switch (CurrentWeapon) {
 			case WeaponType.Throw:
-				intergerPos.z = -1;
+				upPos.z = -1;
 				if (Zombie) {
-					intergerPos = hit.point;
+					upPos = hit.point;
 				}
-				Throw (intergerPos);
+				Throw (upPos);
 				break;
 			case WeaponType.Mace:
-				intergerPos.z = 0f;
-				MaceRoot.transform.position = intergerPos;
+				upPos.z = 0f;
+				MaceRoot.transform.position = upPos;
 				MaceRoot.SetActive(true);
 				MaceAnim.Play();
 				if (Zombie) {
@@ -98,8 +98,8 @@ public class WeaponController : MonoBehaviour {
 				}
 				break;
 			case WeaponType.Peak:
-				intergerPos.z = 0f;
-				PeakRoot.transform.position = intergerPos;
+				upPos.z = 0f;
+				PeakRoot.transform.position = upPos;
 				PeakRoot.SetActive(true);
 				PeakAnim.Play();
 				if (Zombie) {
@@ -135,20 +135,19 @@ public class WeaponController : MonoBehaviour {
 	
 	public void Throw(Vector3 position) {
 		Sounds.PlayThrow ();
-		Transform heat = GameController.Character.Head;
-		Vector3 heatPos = heat.position;
+		Vector3 targetPos = GameController.Character.Head.position;
 		if (Zombie) {
-			heatPos = position;
+			targetPos = position;
 			position = new Vector3(Random.Range(-1f,1f),0,-3);
 		}
 		Vector3 direction;
 		if ((Input.mousePosition-_downPos).magnitude>25) {
 			direction = (Input.mousePosition-_downPos).normalized;
 		} else {
-			direction = (heatPos - position).normalized;
+			direction = (targetPos - position).normalized;
 		}
-		float distance = Vector3.Distance (position, heatPos);
-		Vector3 torque = new Vector3 (0,0, 0);
+		float distance = Vector3.Distance (position, targetPos);
+		Vector3 torque = Vector3.zero;
 		torque.y += distance * Random.Range (35f, 45f);
 		
 		GameObject newWeapon = Instantiate (ThrowPrefab) as GameObject;
