@@ -71,7 +71,7 @@ public class ShopController : MonoBehaviour
             var item = decoded[i] as Hashtable;
 
             if (i == 0)
-                SelecAvatar(AddAvatar(item["prefab"].ToString(), item["name"].ToString(), item["price"].ToInt(0)));
+                SelectAvatar(AddAvatar(item["prefab"].ToString(), item["name"].ToString(), item["price"].ToInt(0)));
             else
                 AddAvatar(item["prefab"].ToString(), item["name"].ToString(), item["price"].ToInt(0));
         }
@@ -161,11 +161,11 @@ public class ShopController : MonoBehaviour
             PlayerParams.Avatars.Add(item.Prefab);
         }
         
-        SelecAvatar(item);
+        SelectAvatar(item);
         OnClose();
     }
 
-    private void SelecAvatar(ShopItem item)
+    private void SelectAvatar(ShopItem item)
     {
         if (_selectedAvatar != null)
             _selectedAvatar.Selected = false;
