@@ -12,12 +12,12 @@ public class ChainController : MonoBehaviour
     {
         get
         {
-            var any = true;
+            var isLeftChain = true;
             for (var i = 0; i < LeftChains.Count; i++)
                 if (LeftChains[i] == null)
-                    any = false;
+                    isLeftChain = false;
 
-            if (any)
+            if (isLeftChain)
                 return true;
 
             for (var i = 0; i < RightChains.Count; i++)
