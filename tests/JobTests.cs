@@ -66,7 +66,7 @@ public class JobTests : IDisposable
     }
 
     [Fact]
-    public void J1_StartLoadsMoneyAndGeneratesTheDummy()
+    public void StartLoadsMoneyAndGeneratesTheDummy()
     {
         Assert.Equal("100", Money);
         Assert.Equal(6, GameController.Character.Bones.Length);
@@ -74,7 +74,7 @@ public class JobTests : IDisposable
     }
 
     [Fact]
-    public void J2_MoneyWeaponsAndAvatarsSurviveARestart()
+    public void MoneyWeaponsAndAvatarsSurviveARestart()
     {
         Do("press Shop AddMoney", "press WeaponsButton", "press SHURIKEN2", "press AvatarsButton", "press ZOMBIE", "quit");
         Start();
@@ -88,7 +88,7 @@ public class JobTests : IDisposable
     }
 
     [Fact]
-    public void J3_ThrownWeaponSticksInTheBodyForCoins()
+    public void ThrownWeaponSticksInTheBodyForCoins()
     {
         Do("tap 400 280", "wait 1");
         Assert.Equal(new[] { "Shuriken1 in Body" }, Stuck);
@@ -124,7 +124,7 @@ public class JobTests : IDisposable
     }
 
     [Fact]
-    public void J4_MaceSwingsAtTheTapAndPaysOnTheDummy()
+    public void MaceSwingsAtTheTapAndPaysOnTheDummy()
     {
         Do("press Shop AddMoney", "press WeaponsButton", "press MACE", "tap 100 100");
         Assert.Equal("9600", Money);
@@ -142,7 +142,7 @@ public class JobTests : IDisposable
     }
 
     [Fact]
-    public void J5_FireWeaponShootsLeavesDecalsAndReloads()
+    public void FireWeaponShootsLeavesDecalsAndReloads()
     {
         WeaponController.Instance.Set("DualDesertEagle", WeaponType.Shoot, 10);
         Do("tap 400 280");
@@ -163,7 +163,7 @@ public class JobTests : IDisposable
     }
 
     [Fact]
-    public void J6_CoinsStopAfterTenHitsForFiftySecondsAndRecoverHidesTheDamage()
+    public void CoinsStopAfterTenHitsForFiftySecondsAndRecoverHidesTheDamage()
     {
         WeaponController.Instance.Set("Mace", WeaponType.Mace, 4);
         for (var i = 0; i < 3; i++)
@@ -187,7 +187,7 @@ public class JobTests : IDisposable
     }
 
     [Fact]
-    public void J7_DragFollowsThePointerWithinTheRadiusWhileChained()
+    public void DragFollowsThePointerWithinTheRadiusWhileChained()
     {
         Do("press Mode", "drag 370 110 370 60");
         Assert.Equal(new Vector3(-0.3f, -1.8f, -1), RagdollController.Instance.JointPosition);
@@ -202,7 +202,7 @@ public class JobTests : IDisposable
     }
 
     [Fact]
-    public void J8_ChainsBreakAndBothSidesFreeTheDummy()
+    public void ChainsBreakAndBothSidesFreeTheDummy()
     {
         var chains = ChainController.Instance;
         Do("tap 280 400", "tap 250 440");
@@ -217,7 +217,7 @@ public class JobTests : IDisposable
     }
 
     [Fact]
-    public void J9_ModeCheckboxSwitchesBetweenWeaponsAndDragging()
+    public void ModeCheckboxSwitchesBetweenWeaponsAndDragging()
     {
         Do("press Mode");
         Assert.True(Shown("DragOn"));
@@ -230,7 +230,7 @@ public class JobTests : IDisposable
     }
 
     [Fact]
-    public void J10_WeaponShopPagesBuysAndSelects()
+    public void WeaponShopPagesBuysAndSelects()
     {
         var weapons = Game.Named["Shop"].GetComponent<ShopController>().Weapons;
         Do("press WeaponsButton");
@@ -252,7 +252,7 @@ public class JobTests : IDisposable
     }
 
     [Fact]
-    public void J11_AvatarShopAppliesTheSkin()
+    public void AvatarShopAppliesTheSkin()
     {
         var details = GameController.Character.DetalsGroup;
         var avatars = Game.Named["Shop"].GetComponent<ShopController>().Avatars;
@@ -269,7 +269,7 @@ public class JobTests : IDisposable
     }
 
     [Fact]
-    public void J12_BackShowsMoreAppsThenTheQuitMessageThenQuits()
+    public void BackShowsMoreAppsThenTheQuitMessageThenQuits()
     {
         Do("back");
         Assert.Contains("Chartboost: More Apps", _log.ToString());
@@ -286,14 +286,14 @@ public class JobTests : IDisposable
     }
 
     [Fact]
-    public void J13_MoreGamesShowsMoreApps()
+    public void MoreGamesShowsMoreApps()
     {
         Do("press Game MoreGames");
         Assert.Contains("Chartboost: More Apps", _log.ToString());
     }
 
     [Fact]
-    public void J14_ShareTakesAScreenshotAndPostsIt()
+    public void ShareTakesAScreenshotAndPostsIt()
     {
         Do("press Game Share");
         Assert.Contains("Error: there is no screenshot", _log.ToString());
@@ -310,7 +310,7 @@ public class JobTests : IDisposable
     }
 
     [Fact]
-    public void J15_RecoverPutsStuckWeaponsBackOnTheNewDummy()
+    public void RecoverPutsStuckWeaponsBackOnTheNewDummy()
     {
         Do("tap 400 280", "wait 1");
         var old = GameController.Character;
@@ -323,14 +323,14 @@ public class JobTests : IDisposable
     }
 
     [Fact]
-    public void J16_AddMoneyGivesTenThousand()
+    public void AddMoneyGivesTenThousand()
     {
         Do("press Shop AddMoney");
         Assert.Equal("10100", Money);
     }
 
     [Fact]
-    public void J17_TamperedMoneyIsRestored()
+    public void TamperedMoneyIsRestored()
     {
         typeof(ProtectedParameter).GetField("_value", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(PlayerParams.Money, 99999);
         Assert.Equal(100, PlayerParams.Money.Value);
@@ -338,7 +338,7 @@ public class JobTests : IDisposable
     }
 
     [Fact]
-    public void J18_DummyHittingTheFloorScreamsOncePerEnable()
+    public void DummyHittingTheFloorScreamsOncePerEnable()
     {
         Do("press Mode", "drag 370 110 370 60");
         Assert.Contains("[sound] scream", _log.ToString());
@@ -348,7 +348,7 @@ public class JobTests : IDisposable
     }
 
     [Fact]
-    public void J19_TweenEndShowsTheTargetOnlyWhenTheControlIsIn()
+    public void TweenEndShowsTheTargetOnlyWhenTheControlIsIn()
     {
         Do("press Tween OnFinish");
         Assert.True(Shown("TweenTarget"));
@@ -358,7 +358,7 @@ public class JobTests : IDisposable
     }
 
     [Fact]
-    public void J20_SpriteTurnsAgainstItsParent()
+    public void SpriteTurnsAgainstItsParent()
     {
         Game.Named["CoinSpin"].transform.localEulerAngles = new Vector3(0, 0, 30);
         Engine.Frame();
